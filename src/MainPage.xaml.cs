@@ -6,8 +6,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Navigation;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation;
 using System.Globalization;
 using System.Threading;
 

@@ -7,13 +7,16 @@ namespace WelleVex
         }
 
         /// <summary>
-        /// All four sizes are set together; the parameterless constructor leaves them at 0.
+        /// All sizes are set together; the parameterless constructor leaves them at 0. The weekday
+        /// names and the second font are two points below the main font.
         /// </summary>
-        public Styles(double weekDayFontSize, double mainFontSize, double secondFontSize, double textBlockWidth)
+        public Styles(double mainFontSize, double textBlockHeight, double calWeekNumWidth, double textBlockWidth)
         {
-            WeekDayFontSize = weekDayFontSize;
+            WeekDayFontSize = mainFontSize - 2;
             MainFontSize = mainFontSize;
-            SecondFontSize = secondFontSize;
+            SecondFontSize = mainFontSize - 2;
+            TextBlockHeight = textBlockHeight;
+            CalWeekNumWidth = calWeekNumWidth;
             TextBlockWidth = textBlockWidth;
         }
 
@@ -21,5 +24,7 @@ namespace WelleVex
         public double MainFontSize { get; set; }
         public double SecondFontSize { get; set; }
         public double TextBlockWidth { get; set; }
+        public double TextBlockHeight { get; set; }
+        public double CalWeekNumWidth { get; set; }
     }
 }
