@@ -257,7 +257,12 @@ namespace System.Windows.Controls
         public IEnumerable ItemsSource
         {
             get { return mItemsSource; }
-            set { mItemsSource = value; MakeItems(); }
+            set
+            {
+                if (mItemsSource == value) return;
+                mItemsSource = value;
+                MakeItems();
+            }
         }
 
         public DataTemplate ItemTemplate
