@@ -43,14 +43,15 @@ namespace WelleVex
             {
                 mYXXX = value;
                 OnChanged("YXXX");
+                OnChanged("Year");
             }
         }
         public int XYXX
-        { get { return mXYXX; } set { mXYXX = value; OnChanged("XYXX"); } }
+        { get { return mXYXX; } set { mXYXX = value; OnChanged("XYXX"); OnChanged("Year"); } }
         public int XXYX
-        { get { return mXXYX; } set { mXXYX = value; OnChanged("XXYX"); } }
+        { get { return mXXYX; } set { mXXYX = value; OnChanged("XXYX"); OnChanged("Year"); } }
         public int XXXY
-        { get { return mXXXY; } set { mXXXY = value; OnChanged("XXXY"); } }
+        { get { return mXXXY; } set { mXXXY = value; OnChanged("XXXY"); OnChanged("Year"); } }
 
         /// <summary>
         /// The year is kept as four digits, each bound to a row of buttons; for example 2013 gives
