@@ -133,7 +133,7 @@ namespace WelleVex
                 length = int.Parse(txtLength.Text);
             }
             catch {}
-            // Start year must be 1 to 3000 and length 1 to 102 months, both inclusive.
+            // Start year must be 1 to 3000 and length 1 to 102 years, both inclusive.
             mIsOKStart = 0 < yStart && yStart <= 3000;
             mIsOKLength = 0 < length && length <= 102;
             SetBtnOK();
