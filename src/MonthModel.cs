@@ -14,9 +14,9 @@ namespace WelleVex
         private static JapaneseCalendar jj = new JapaneseCalendar();
 
         /// <summary>
-        /// Indexed by era - 1, so the order must match the era numbers returned by GetEra (1 to 4).
+        /// Indexed by era - 1, so the order must match the era numbers returned by GetEra (1 to 5).
         /// </summary>
-        private static string[] eraStrings = {"M", "T", "S", "H"};
+        private static string[] eraStrings = {"M", "T", "S", "H", "R"};
         /// <summary>
         /// Start dates of the eras, in ascending order; GetEra tests them newest first.
         /// </summary>
@@ -24,14 +24,17 @@ namespace WelleVex
         private static DateTime dateT = new DateTime(1912, 7, 12);
         private static DateTime dateS = new DateTime(1926, 12, 25);
         private static DateTime dateH = new DateTime(1989,  1,  8);
+        private static DateTime dateR = new DateTime(2019,  5,  1);
 
         /// <summary>
-        /// Returns 0 for dates before dateM, otherwise 1 to 4 for the era the date falls in.
+        /// Returns 0 for dates before dateM, otherwise 1 to 5 for the era the date falls in.
         /// </summary>
         public static int GetEra(DateTime date)
         {
             int era;
-            if (date >= dateH) {
+            if (date >= dateR) {
+                era = 5;
+            } else if (date >= dateH) {
                 era = 4;
             } else if (date >= dateS) {
                 era = 3;
