@@ -1,6 +1,7 @@
 // Stand-in for the phone's runtime: the application's lifetime events, the system tray, the
 // licence (always a trial here) and the store's tasks, which print the page they would open.
 using System;
+using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.Windows;
 
@@ -52,6 +53,30 @@ namespace Microsoft.Phone.Shell
         {
             if (Closing != null) Closing(this, new ClosingEventArgs());
             IsolatedStorageSettings.ApplicationSettings.Save();
+        }
+    }
+
+    public abstract class ShellTileData
+    {
+    }
+
+    public class StandardTileData : ShellTileData
+    {
+        public Uri BackgroundImage { get; set; }
+    }
+
+    /// <summary>
+    /// The app's one tile on the start screen; an update is printed.
+    /// </summary>
+    public sealed class ShellTile
+    {
+        private static readonly ShellTile[] sActiveTiles = { new ShellTile() };
+
+        public static IEnumerable<ShellTile> ActiveTiles { get { return sActiveTiles; } }
+
+        public void Update(ShellTileData data)
+        {
+            Console.WriteLine("Tile updated: BackgroundImage " + ((StandardTileData)data).BackgroundImage);
         }
     }
 
