@@ -41,7 +41,7 @@ namespace System.Windows
         /// </summary>
         public bool RaiseUnhandledException(Exception ex)
         {
-            ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs(ex, false);
+            ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs();
             if (UnhandledException != null) UnhandledException(this, e);
             return e.Handled;
         }

@@ -202,14 +202,6 @@ namespace System.Windows.Controls
 
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
-        public SelectionChangedEventArgs(IList removedItems, IList addedItems)
-        {
-            RemovedItems = removedItems;
-            AddedItems = addedItems;
-        }
-
-        public IList RemovedItems { get; private set; }
-        public IList AddedItems { get; private set; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -279,11 +271,7 @@ namespace System.Windows.Controls
                 object old = mSelectedItem;
                 if (Equals(old, value)) return;
                 mSelectedItem = value;
-                if (SelectionChanged != null)
-                {
-                    SelectionChanged(this, new SelectionChangedEventArgs(
-                        old == null ? new object[0] : new[] { old }, value == null ? new object[0] : new[] { value }));
-                }
+                if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs());
             }
         }
 
@@ -389,9 +377,6 @@ namespace System.Windows.Input
     {
         public InputScope(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
     }
 }

@@ -23,16 +23,12 @@ namespace System.Windows
 
     public class DependencyPropertyChangedEventArgs
     {
-        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
+        internal DependencyPropertyChangedEventArgs(DependencyProperty property)
         {
             Property = property;
-            OldValue = oldValue;
-            NewValue = newValue;
         }
 
         public DependencyProperty Property { get; private set; }
-        public object OldValue { get; private set; }
-        public object NewValue { get; private set; }
     }
 
     public class DependencyProperty
@@ -84,7 +80,7 @@ namespace System.Windows
             mValues[dp] = value;
             if (!Equals(old, value) && dp.Metadata.Callback != null)
             {
-                dp.Metadata.Callback(this, new DependencyPropertyChangedEventArgs(dp, old, value));
+                dp.Metadata.Callback(this, new DependencyPropertyChangedEventArgs(dp));
             }
         }
     }

@@ -9,13 +9,7 @@ namespace System.Windows.Media.Imaging
     {
         public WriteableBitmap(UIElement element, Transform transform)
         {
-            FrameworkElement fe = element as FrameworkElement;
-            PixelWidth = fe == null ? 0 : (int)fe.Width;
-            PixelHeight = fe == null ? 0 : (int)fe.Height;
         }
-
-        public int PixelWidth { get; private set; }
-        public int PixelHeight { get; private set; }
     }
 
     public static class Extensions

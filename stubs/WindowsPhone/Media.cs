@@ -57,10 +57,7 @@ namespace System.Windows.Media
     {
         public FontFamily(string familyName)
         {
-            Source = familyName;
         }
-
-        public string Source { get; private set; }
     }
 
     public abstract class Transform

@@ -14,29 +14,12 @@ namespace System.Windows.Navigation
 {
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri)
-        {
-            Content = content;
-            Uri = uri;
-        }
-
-        public object Content { get; private set; }
-        public Uri Uri { get; private set; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            Uri = uri;
-            Exception = exception;
-        }
-
-        public Uri Uri { get; private set; }
-        public Exception Exception { get; private set; }
-        public bool Handled { get; set; }
     }
 
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
@@ -89,9 +72,8 @@ namespace Microsoft.Phone.Controls
     /// </summary>
     public class PhoneApplicationFrame : ContentControl
     {
-        private Stack<KeyValuePair<PhoneApplicationPage, Uri>> mBackStack = new Stack<KeyValuePair<PhoneApplicationPage, Uri>>();
+        private Stack<PhoneApplicationPage> mBackStack = new Stack<PhoneApplicationPage>();
         private NavigationService mService;
-        private Uri mCurrentUri;
 
         public PhoneApplicationFrame()
         {
@@ -111,35 +93,32 @@ namespace Microsoft.Phone.Controls
             Type type = cls == null ? null : app.GetType(cls.Value);
             if (type == null)
             {
-                NavigationFailedEventArgs failed = new NavigationFailedEventArgs(source, new InvalidOperationException("No XAML or page is at " + source));
-                Console.WriteLine("NavigationFailed: " + source);
-                if (NavigationFailed != null) NavigationFailed(this, failed);
+                Console.WriteLine("NavigationFailed: no page at " + source);
+                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs());
                 return false;
             }
             PhoneApplicationPage page = (PhoneApplicationPage)Activator.CreateInstance(type);
             PhoneApplicationPage old = Content as PhoneApplicationPage;
             if (old != null)
             {
-                old.NavigatedFrom(new NavigationEventArgs(page, source));
-                mBackStack.Push(new KeyValuePair<PhoneApplicationPage, Uri>(old, mCurrentUri));
+                old.NavigatedFrom(new NavigationEventArgs());
+                mBackStack.Push(old);
             }
-            Show(page, source);
+            Show(page);
             return true;
         }
 
         public void GoBack()
         {
-            KeyValuePair<PhoneApplicationPage, Uri> back = mBackStack.Pop();
-            ((PhoneApplicationPage)Content).NavigatedFrom(new NavigationEventArgs(back.Key, back.Value));
-            Show(back.Key, back.Value);
+            ((PhoneApplicationPage)Content).NavigatedFrom(new NavigationEventArgs());
+            Show(mBackStack.Pop());
         }
 
-        private void Show(PhoneApplicationPage page, Uri uri)
+        private void Show(PhoneApplicationPage page)
         {
-            mCurrentUri = uri;
             page.NavigationService = mService;
             Content = page;
-            NavigationEventArgs e = new NavigationEventArgs(page, uri);
+            NavigationEventArgs e = new NavigationEventArgs();
             if (Navigated != null) Navigated(this, e);
             page.NavigatedTo(e);
             page.RaiseLoaded();
@@ -159,13 +138,13 @@ namespace Microsoft.Phone.Controls
         /// <summary>Emulator: the page leaves the screen when the app is paused or closed.</summary>
         public void EmulateLeave()
         {
-            ((PhoneApplicationPage)Content).NavigatedFrom(new NavigationEventArgs(null, null));
+            ((PhoneApplicationPage)Content).NavigatedFrom(new NavigationEventArgs());
         }
 
         /// <summary>Emulator: the page comes back when the app is resumed.</summary>
         public void EmulateReturn()
         {
-            ((PhoneApplicationPage)Content).NavigatedTo(new NavigationEventArgs(Content, mCurrentUri));
+            ((PhoneApplicationPage)Content).NavigatedTo(new NavigationEventArgs());
         }
     }
 

@@ -33,7 +33,6 @@ namespace System.Windows
 
     public static class FontWeights
     {
-        public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
         public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
     }
 
@@ -211,17 +210,10 @@ namespace System.Windows
     }
 
     /// <summary>
-    /// Host of the UnhandledException event: the exception and whether a handler took it.
+    /// Whether a handler of UnhandledException took the exception.
     /// </summary>
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled)
-        {
-            ExceptionObject = ex;
-            Handled = handled;
-        }
-
-        public Exception ExceptionObject { get; private set; }
         public bool Handled { get; set; }
     }
 }
