@@ -65,7 +65,10 @@ namespace Emulator
                 switch (verb)
                 {
                     case "tap": Tap(rest); break;
-                    case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
+                    case "type":
+                        if (words.Length < 2) Console.WriteLine("usage: type NAME TEXT");
+                        else Type(words[1], string.Join(" ", words.Skip(2)));
+                        break;
                     case "check": Check(rest); break;
                     case "back": Back(); break;
                     case "pause":
@@ -77,7 +80,11 @@ namespace Emulator
                         PhoneApplicationService.Current.EmulateActivated();
                         Frame.EmulateReturn();
                         break;
-                    case "wait": Wait(double.Parse(rest, CultureInfo.InvariantCulture)); break;
+                    case "wait":
+                        double seconds;
+                        if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+                        else Console.WriteLine("usage: wait SECONDS");
+                        break;
                     case "screen": break;
                     default: Console.WriteLine("unknown command: " + verb); break;
                 }

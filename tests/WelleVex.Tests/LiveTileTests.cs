@@ -29,9 +29,7 @@ namespace WelleVex.Tests
                 using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
                 using (Stream jpeg = store.OpenFile("Shared/ShellContent/LiveTile.jpg", FileMode.Open))
                 {
-                    byte[] head = new byte[2];
-                    jpeg.Read(head, 0, 2);
-                    Assert.Equal(new byte[] { 0xFF, 0xD8 }, head);
+                    Assert.Equal(new[] { 0xFF, 0xD8 }, new[] { jpeg.ReadByte(), jpeg.ReadByte() });
                 }
             }
         }
