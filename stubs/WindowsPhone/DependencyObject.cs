@@ -33,14 +33,12 @@ namespace System.Windows
 
     public class DependencyProperty
     {
-        internal string Name;
         internal Type PropertyType;
         internal PropertyMetadata Metadata;
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             DependencyProperty dp = new DependencyProperty();
-            dp.Name = name;
             dp.PropertyType = propertyType;
             dp.Metadata = typeMetadata ?? new PropertyMetadata(null, null);
             return dp;
