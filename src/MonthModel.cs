@@ -11,7 +11,7 @@ namespace WelleVex
     /// </summary>
     public class MonthModel : INotifyPropertyChanged
     {
-        private static JapaneseCalendar jj = new JapaneseCalendar();
+        private static JapaneseCalendar sJapaneseCalendar = new JapaneseCalendar();
 
         /// <summary>
         /// Indexed by era - 1, so the order must match the era numbers returned by GetEra (1 to 5).
@@ -54,7 +54,7 @@ namespace WelleVex
         {
             era = GetEra(date);
             if (era > 0) {
-                year = jj.GetYear(date);
+                year = sJapaneseCalendar.GetYear(date);
             }
         }
         /// <summary>
