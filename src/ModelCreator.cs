@@ -58,12 +58,12 @@ namespace WelleVex
                 the6Weeks[++p6] = App.GetCalendarWeek(mFirstDayOfLastMonth.Value);
             }
 
-            var nextMonthDays = sGregorianCalendar.GetDaysInMonth(mFirstOfMonth.Year, mFirstOfMonth.Month);
+            var daysInMonth = sGregorianCalendar.GetDaysInMonth(mFirstOfMonth.Year, mFirstOfMonth.Month);
 
             var year = mFirstOfMonth.Year;
             var month = mFirstOfMonth.Month;
             var d = 0;
-            while (d < nextMonthDays)
+            while (d < daysInMonth)
             {
                 the42Days[++p42] = ++d;
                 if (p42 % 7 == 0)
@@ -73,9 +73,9 @@ namespace WelleVex
             // Next-month days are offset by 100, so day 1 is 101, and subtracting 100 recovers the
             // real date for the week number.
             var dd = 100;
-            var d2 = mFirstOfMonth.AddMonths(1);
-            year = d2.Year;
-            month = d2.Month;
+            var firstOfNextMonth = mFirstOfMonth.AddMonths(1);
+            year = firstOfNextMonth.Year;
+            month = firstOfNextMonth.Month;
 
             while (p42 < 41)
             {
