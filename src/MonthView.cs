@@ -25,7 +25,7 @@ namespace WelleVex
         /// <summary>
         /// Reused buffer holding one week's seven day values from the 42-day array.
         /// </summary>
-        int[] dest = new int[7];
+        int[] mOneWeek = new int[7];
         private Border mTodayBorder;
 
         public MonthView()
@@ -184,17 +184,17 @@ namespace WelleVex
             int[] weeksOfYear = Model.The6Weeks;
             int[] the42Days = Model.The42Days;
 
-            for (int i1 = 0; i1 < mWeekPanels.Length; i1++)
+            for (int i = 0; i < mWeekPanels.Length; i++)
             {
-                Array.Copy(the42Days, i1 * 7, dest, 0, 7);
-                var weekPanel = mWeekPanels[i1];
+                Array.Copy(the42Days, i * 7, mOneWeek, 0, 7);
+                var weekPanel = mWeekPanels[i];
 
-                weekPanel.SetTexts(weeksOfYear[i1], dest, TheStyles);
+                weekPanel.SetTexts(weeksOfYear[i], mOneWeek, TheStyles);
                 if (Model.Today != -1)
                 {
                     // Only a positive value can match today, since previous-month days are
                     // negative and next-month days are above 100.
-                    var ix = Array.IndexOf(dest, Model.Today);
+                    var ix = Array.IndexOf(mOneWeek, Model.Today);
                     if (ix >= 0)
                     {
                         CreateToDayBorder();
