@@ -65,9 +65,7 @@ namespace WelleVex
             int era = 0;
             int year = 0;
             GetEraAndYear(date, ref era, ref year);
-            string str =
-                (era > 0) ? string.Format("{0}{1}", eraStrings[era - 1], year) : "-";
-            return str;
+            return (era > 0) ? string.Format("{0}{1}", eraStrings[era - 1], year) : "-";
         }
 
         public int[] The42Days { get; set; }

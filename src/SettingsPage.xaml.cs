@@ -91,8 +91,7 @@ namespace WelleVex
         private void TextBox_KeyDn(object sender, KeyEventArgs e)
         {
             // Key code 190 is swallowed so it never reaches the numeric text boxes.
-            bool nok = e.PlatformKeyCode == 190;
-            if (nok) e.Handled = true;
+            if (e.PlatformKeyCode == 190) e.Handled = true;
         }
 
         private void SetBtnOK()

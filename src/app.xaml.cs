@@ -119,8 +119,7 @@ namespace WelleVex
         /// </summary>
         public static int GetCalendarWeek(int year, int month, int day)
         {
-            int woy = GetCalendarWeek(new DateTime(year, month, day));
-            return woy;
+            return GetCalendarWeek(new DateTime(year, month, day));
         }
 
         /// <summary>
